@@ -68,6 +68,7 @@ public class domKinematicsReader : IKinematicsReader {
 
       dom.GeometryElements = m_geometryElements;
       m_geometryElements   = null;
+      dom.Parent           = m_notifier;
       return dom;
    }
 
