@@ -24,7 +24,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             if (string.IsNullOrEmpty(a_sPath)) {
                 return;
             }
-            m_sDirectory = Path.GetDirectoryName(a_sPath);
+            m_sDirectory = Path.GetDirectoryName(Path.GetFullPath(a_sPath));
 
             // correcting POST tag for PM Post
             m_doc.DocumentElement.SetAttribute("POST", "pmpMultiaxis.*");
@@ -71,6 +71,8 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             string sPath = a_sPath;
             if (Environment.OSVersion.Platform != PlatformID.Unix) { // running on Windows
                 sPath = sPath.Replace('/', '\\');
+            } else {
+                sPath = sPath.Replace('\\', '/');
             }
             if (sPath.StartsWith("PMPost:")) {
                 return sPath.Substring(7); // cutting of prefix

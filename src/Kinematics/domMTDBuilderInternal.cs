@@ -25,6 +25,24 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
         public override void VisitKinematicsEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsRO a_obj) {
             m_dmtNames.Clear();
         }
+        public override bool VisitStaticElementListStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
+            if (a_obj.Count == 0) {
+                return false;
+            }
+            XmlElement machinePart = CreateNode("machine_part");
+            m_lastParentNode.AppendChild(machinePart);
+            m_lastParentNode = machinePart;
+            return VisitGeometryElementListStart(a_obj);
+        }
+        public override bool VisitGeometryElementListStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
+            if (a_obj.Count == 0) {
+                return false;
+            }
+            XmlElement modelList = CreateNode("model_list");
+            m_lastParentNode.AppendChild(modelList);
+            m_lastParentNode = modelList;
+            return true;
+        }
         public override void VisitStaticElementListEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
             m_lastParentNode = ((System.Xml.XmlNode)m_lastParentNode.ParentNode.ParentNode) as XmlElement;
         }

@@ -34,14 +34,13 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 			{
 				if (!Directory.Exists(folder))
 					Directory.CreateDirectory(folder);
-
-				a_value.Save(m_path);
 			}
+			a_value.Save(m_path);
 		}
 
 		public void SetDmt(string a_sId, Stream a_value)
 		{
-			string folder = Path.GetDirectoryName(m_path) + "\\" + Path.GetFileNameWithoutExtension(m_path) + "\\";
+			string folder = Path.Combine(Path.GetDirectoryName(m_path), Path.GetFileNameWithoutExtension(m_path)) + Path.DirectorySeparatorChar;
 
 			if (!string.IsNullOrWhiteSpace(folder))
 			{

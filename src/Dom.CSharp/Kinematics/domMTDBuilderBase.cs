@@ -236,7 +236,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 		public override void VisitGeometryElement(IGeometryElementRO a_obj)
 		{
 			string sFileName = a_obj.FileName.Replace("PMPost:", string.Empty).Replace("/", "\\");
-			XmlElement path = Document.SelectSingleNode("pm:machine//pm:path[@FILE=" + XPathLiteral(sFileName) + "]", m_nsmgr) as XmlElement;
+			XmlElement path = Document.SelectSingleNode("pm:machine//pm:path[translate(@FILE, '/', '\\')=" + XPathLiteral(sFileName) + "]", m_nsmgr) as XmlElement;
 			if (path != null)
 			{
 				sFileName = CorrectDmtName(a_obj.FileName.Replace("PMPost:", string.Empty));
