@@ -5,7 +5,6 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
     /// </summary>
     public enum eContext : int
     {
-        None = 0,
         Context_dom_kinematics,
         MACHINE_COMPONENT,
         ATTACH_POINT,
@@ -16,7 +15,6 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
     /// </summary>
     public enum eAction : int
     {
-        None = 0,
         Action_SettingValue,
         Action_SettingOrientation,
         Action_SettingOrigin,

@@ -10,7 +10,7 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
         /// <summary>
         /// Tolerance of the zero, parallel and orthogonal tests
         /// </summary>
-        public const double Tolerance = 1e-9;
+        private const double Tolerance = 1e-9;
 
         public Point3D(double a_x, double a_y, double a_z)
         {
@@ -38,12 +38,9 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
         public void Normalize()
         {
             double norm = this.Norm();
-            if (norm > Tolerance)
-            {
-                this.X /= norm;
-                this.Y /= norm;
-                this.Z /= norm;
-            }
+            this.X /= norm;
+            this.Y /= norm;
+            this.Z /= norm;
         }
 
         public bool IsZeroVector()
@@ -72,7 +69,7 @@ namespace Veltelio.Postprocessor.Dom.Fundamental
             return Math.Abs(this.ScalarMul(a_other)) <= Tolerance * this.Norm() * a_other.Norm();
         }
 
-        public double ScalarMul(IPoint3D a_other)
+        private double ScalarMul(IPoint3D a_other)
         {
             return this.X * a_other.X + this.Y * a_other.Y + this.Z * a_other.Z;
         }

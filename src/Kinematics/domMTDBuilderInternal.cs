@@ -29,18 +29,14 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             if (a_obj.Count == 0) {
                 return false;
             }
-            XmlElement machinePart = CreateNode("machine_part");
-            m_lastParentNode.AppendChild(machinePart);
-            m_lastParentNode = machinePart;
+            m_lastParentNode = (XmlElement)m_lastParentNode.AppendChild(CreateNode("machine_part"));
             return VisitGeometryElementListStart(a_obj);
         }
         public override bool VisitGeometryElementListStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
             if (a_obj.Count == 0) {
                 return false;
             }
-            XmlElement modelList = CreateNode("model_list");
-            m_lastParentNode.AppendChild(modelList);
-            m_lastParentNode = modelList;
+            m_lastParentNode = (XmlElement)m_lastParentNode.AppendChild(CreateNode("model_list"));
             return true;
         }
         public override void VisitStaticElementListEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {

@@ -11,10 +11,7 @@ namespace Veltelio.Postprocessor.Utilities
         public uException(string a_message, string a_path)
             : base(a_message + " (" + a_path + ")")
         {
-            this.Path = a_path;
         }
-
-        public string Path { get; }
     }
 
     /// <summary>
