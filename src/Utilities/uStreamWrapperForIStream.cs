@@ -27,10 +27,7 @@ namespace Veltelio.Postprocessor.Utilities
 
         public void Read(byte[] pv, int cb, IntPtr pcbRead)
         {
-            if (!this.m_bCanRead)
-            {
-                throw new COMException("The stream is not readable.", STG_E_ACCESSDENIED);
-            }
+            Demand(this.m_bCanRead, "The stream is not readable.");
 
             int read = 0;
             int n;
@@ -47,10 +44,7 @@ namespace Veltelio.Postprocessor.Utilities
 
         public void Write(byte[] pv, int cb, IntPtr pcbWritten)
         {
-            if (!this.m_bCanWrite)
-            {
-                throw new COMException("The stream is read-only.", STG_E_ACCESSDENIED);
-            }
+            Demand(this.m_bCanWrite, "The stream is read-only.");
 
             this.m_stream.Write(pv, 0, cb);
             if (pcbWritten != IntPtr.Zero)
@@ -75,12 +69,17 @@ namespace Veltelio.Postprocessor.Utilities
 
         public void SetSize(long libNewSize)
         {
-            if (!this.m_bCanWrite)
-            {
-                throw new COMException("The stream is read-only.", STG_E_ACCESSDENIED);
-            }
+            Demand(this.m_bCanWrite, "The stream is read-only.");
 
             this.m_stream.SetLength(libNewSize);
+        }
+
+        private static void Demand(bool a_bAllowed, string a_message)
+        {
+            if (!a_bAllowed)
+            {
+                throw new COMException(a_message, STG_E_ACCESSDENIED);
+            }
         }
 
         public void Commit(int grfCommitFlags)
