@@ -5,6 +5,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
     using System.IO;
     using System.Linq;
     using System.Runtime.InteropServices.ComTypes;
+    using System.Xml;
     using Veltelio.Postprocessor.Dom.Fundamental;
     using Veltelio.Postprocessor.Utilities;
     using Xunit;
@@ -56,6 +57,19 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
                 Assert.Equal(a_expected[i].Normals, a_actual[i].Normals);
                 Assert.Equal(a_expected[i].Indexes, a_actual[i].Indexes);
             }
+        }
+
+        /// <summary>
+        /// The sample with a second static part whose DMT file has the same name in another folder.
+        /// </summary>
+        private string TwoPartMachine()
+        {
+            string path = Path.Combine(m_directory, "sample.mtd");
+            File.WriteAllText(path, File.ReadAllText(SamplePath).Replace("</model_list>", "<dmt_file><path FILE=\"other\\base.dmt\"/><rgb R=\"1\" G=\"2\" B=\"3\"/></dmt_file></model_list>"));
+            Directory.CreateDirectory(Path.Combine(m_directory, "sample"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(SamplePath), "sample", "base.dmt"), Path.Combine(m_directory, "sample", "base.dmt"));
+            Triangle("base.dmt", true).Save(Path.Combine(m_directory, "other", "base.dmt"));
+            return path;
         }
 
         [Fact]
@@ -129,20 +143,43 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
         }
 
         [Fact]
-        public void GeometryElementIsHandedOutAsItsDmtBytes()
+        public void ExternalMachineKeepsItsGeometryThroughMtdDataAndEverySave()
         {
-            domKinematics kinematics = domKinematics.CreateExternalKinematics(new domNotificationManager(), SamplePath);
+            domKinematics kinematics = domKinematics.CreateExternalKinematics(new domNotificationManager(), TwoPartMachine());
 
-            foreach (string name in new[] { "sample/base.dmt", "geometry/sample/base.dmt" })
+            Assert.Contains("geometry/base0.dmt", kinematics.MtdData);
+            foreach (string path in new[] { Path.Combine(m_directory, "a", "x.mtd"), Path.Combine(m_directory, "b", "y.mtd") })
             {
-                var stream = (IStream)kinematics.GetGeometryElement(name);
+                kinematics.Save(path);
+                domKinematics read = new domKinematicsReader().ReadFile(path);
+
+                Assert.Equal(2, read.StaticElements.Count);
+                AssertSameSurfaces(kinematics.StaticElements[0].Surfaces, read.StaticElements[0].Surfaces);
+                AssertSameSurfaces(kinematics.StaticElements[1].Surfaces, read.StaticElements[1].Surfaces);
+            }
+        }
+
+        [Fact]
+        public void GeometryElementIsHandedOutAsItsDmtBytesUnderItsFileOrMtdDataName()
+        {
+            string path = TwoPartMachine();
+            domKinematics kinematics = new domKinematicsReader().ReadFile(path);
+            IKinematicsRO machine = ((IKinematicsReader)new domKinematicsReader()).ReadFile(path);
+            var mtd = new XmlDocument();
+            mtd.LoadXml(machine.MtdData);
+            var files = mtd.SelectNodes("//*[local-name()='path']/@FILE").Cast<XmlNode>().Select(a_file => a_file.Value).ToList();
+
+            Assert.Equal(new[] { "geometry/base.dmt", "geometry/base0.dmt" }, files);
+            foreach ((string name, int index) in new[] { (files[0], 0), (files[1], 1), ("sample/base.dmt", 0), ("geometry/other/base.dmt", 1) })
+            {
+                var stream = (IStream)machine.GetGeometryElement(name);
                 stream.Stat(out STATSTG stat, 0);
                 var bytes = new byte[stat.cbSize];
                 stream.Read(bytes, bytes.Length, IntPtr.Zero);
-                AssertSameSurfaces(kinematics.StaticElements[0].Surfaces, new domSurfaceReader().Read(new MemoryStream(bytes)));
+                AssertSameSurfaces(kinematics.StaticElements[index].Surfaces, new domSurfaceReader().Read(new MemoryStream(bytes)));
             }
 
-            Assert.Throws<FileNotFoundException>(() => kinematics.GetGeometryElement("sample/missing.dmt"));
+            Assert.Throws<FileNotFoundException>(() => machine.GetGeometryElement("sample/missing.dmt"));
         }
 
         [Fact]

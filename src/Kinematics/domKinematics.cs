@@ -471,13 +471,21 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 
             var geometry = this.m_geometryElements.Find(s => s.FileName == sFileName);
 
-            if (geometry == null)
-            {
-                throw new FileNotFoundException(string.Format("Geometry element ({0}) not found", sFileName));
-            }
-
             MemoryStream stream = new MemoryStream();
-            (geometry).Save(stream);
+            if (geometry != null)
+            {
+                (geometry).Save(stream);
+            }
+            else
+            {
+                // not a whole file name: the DMT name that MtdData gives the element
+                var composer = new domKinematicsDataComposerMemory();
+                new domKinematicsWriter().Write(this, composer);
+                if (!composer.Dmts.TryGetValue(sFileName, out stream))
+                {
+                    throw new FileNotFoundException(string.Format("Geometry element ({0}) not found", sFileName));
+                }
+            }
 
             stream.Seek(0, SeekOrigin.Begin);
 

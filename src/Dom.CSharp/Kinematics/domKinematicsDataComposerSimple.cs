@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 
@@ -11,6 +12,30 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 
 		public void SetDmt(string a_sId, Stream a_value)
 		{
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Keeps the DMT data in memory under the names that the MTD data gives them.
+	/// </summary>
+	class domKinematicsDataComposerMemory : IKinematicsDataComposer
+	{
+		public Dictionary<string, MemoryStream> Dmts { get; } = new Dictionary<string, MemoryStream>();
+
+		public void SetMtd(XmlDocument a_value)
+		{
+		}
+
+		public void SetDmt(string a_sId, Stream a_value)
+		{
+			MemoryStream stream = new MemoryStream();
+			a_value.Position = 0;
+			a_value.CopyTo(stream);
+			Dmts[a_sId] = stream;
 		}
 
 		public void Dispose()

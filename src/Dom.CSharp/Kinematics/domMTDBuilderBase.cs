@@ -212,7 +212,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 		public override bool VisitKinematicsStart(IKinematicsRO a_obj)
 		{
 			m_dmtNames.Clear();
-			Document = (a_obj as domKinematics).XmlDocument;
+			Document = (XmlDocument)(a_obj as domKinematics).XmlDocument.CloneNode(true);
 			m_nsmgr = new XmlNamespaceManager(Document.NameTable);
 			m_nsmgr.AddNamespace("pm", "x-schema:PowermillMachineTool");
 			return true;
