@@ -35,6 +35,12 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
             var checker = new domKinematicsChecker();
             reader.ReadText("<machine><machine_part NAME=\"head\"/></machine>").Accept(checker);
             Assert.False(checker.isKinematicsAppropriateForStandardSolver);
+            machine.Accept(checker);
+            Assert.True(checker.isKinematicsAppropriateForStandardSolver);
+
+            var builder = new domMTDBuilderInternal(string.Empty, null);
+            reader.ReadText(File.ReadAllText(MachineFileTests.SamplePath)).Accept(builder);
+            Assert.Contains("ADDRESS=\"C\"", builder.Document.OuterXml);
 
             IKinematicsRO external = new domKinematicsComWrapper(domKinematics.CreateExternalKinematics(new domNotificationManager(), MachineFileTests.SamplePath));
             Assert.Equal((eMtdType.External, MachineFileTests.SamplePath), (external.MtdType, external.MtdPath));

@@ -88,6 +88,9 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
             Assert.Equal("sample/base.dmt", kinematics.StaticElements.Single().FileName);
             Assert.Equal(Color.FromArgb(128, 128, 160), kinematics.StaticElements[0].Color);
             Assert.Equal(5, kinematics.StaticElements[0].Surfaces.Single().Vertexes.Length);
+            string pmPost = Path.Combine(m_directory, "pmpost.mtd");
+            File.WriteAllText(pmPost, File.ReadAllText(SamplePath).Replace("sample\\base.dmt", "PMPost:" + Path.Combine(Path.GetDirectoryName(SamplePath), "sample", "base.dmt")));
+            Assert.Equal(5, new domKinematicsReader().ReadFile(pmPost).StaticElements.Single().Surfaces.Single().Vertexes.Length);
 
             string current = Directory.GetCurrentDirectory();
             try
@@ -125,6 +128,9 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
         {
             domKinematics kinematics = domKinematics.CreateExternalKinematics(new domNotificationManager(), SamplePath);
             kinematics.GetAxisByName("A").MaxValue = 45;
+            kinematics.GetAxisByName("A").Priority = eAxisPriority.AUTO;
+            kinematics.GetAxisByName("Y").IsUnlimited = true;
+            kinematics.GetAxisByName("Z").InitValue = 0;
             kinematics.Head.AttachPoint.Origin = new Point3D(0, 0, 450);
             string path = Path.Combine(m_directory, "copy.mtd");
 
@@ -134,6 +140,9 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
             Assert.Equal(45, read.GetAxisByName("A").MaxValue);
             Assert.Equal(-120, read.GetAxisByName("A").MinValue);
             Assert.Equal(10, read.GetAxisByName("X").InitValue);
+            Assert.Equal(eAxisPriority.AUTO, read.GetAxisByName("A").Priority);
+            Assert.True(read.GetAxisByName("Y").IsUnlimited);
+            Assert.Equal((0, 200), (read.GetAxisByName("Z").InitValue, read.GetAxisByName("Z").Home));
             ReaderTests.AssertPoint(0, 0, 450, read.Head.AttachPoint.Origin);
             Assert.Equal("copy/base.dmt", read.StaticElements.Single().FileName);
             AssertSameSurfaces(kinematics.StaticElements[0].Surfaces, read.StaticElements[0].Surfaces);
@@ -207,6 +216,19 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
             stream.Position = 0;
 
             AssertSameSurfaces(element.Surfaces, new domSurfaceReader().Read(stream));
+
+            // the same triangle without normals, written with the opposite byte order
+            var inverse = new MemoryStream();
+            inverse.WriteByte(0);
+            foreach (byte[] value in new[] { BitConverter.GetBytes((ushort)1000) }
+                .Concat(new uint[] { 1, 1, 0, 0, 0, 3, 1 }.Select(BitConverter.GetBytes))
+                .Concat(new float[] { 0, 0, 0, 10, 0, 0, 0, 20, -5 }.Select(BitConverter.GetBytes))
+                .Concat(new ushort[] { 0, 1, 2, 1000 }.Select(BitConverter.GetBytes)))
+            {
+                inverse.Write(value.Reverse().ToArray());
+            }
+            inverse.Position = 0;
+            AssertSameSurfaces(Triangle("part.dmt", false).Surfaces, new domSurfaceReader().Read(inverse));
             Assert.Equal(new[] { V(0, 0, -5), V(10, 20, 0) }, new[] { element.BoundingBox.Min, element.BoundingBox.Max });
         }
     }

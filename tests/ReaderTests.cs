@@ -1,6 +1,8 @@
 namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
 {
     using System;
+    using System.Linq;
+    using System.Xml;
     using Veltelio.Postprocessor.Dom.Fundamental;
     using Xunit;
 
@@ -26,6 +28,19 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
             }
 
             AssertPoint(Math.Round(Math.Sqrt(0.5), 9), 0, -Math.Round(Math.Sqrt(0.5), 9), ReadOrientation("I=\"1\" J=\"0\" K=\"1\""));
+        }
+
+        [Fact]
+        public void EachGeometryFileIsReadOnceAndListedOnce()
+        {
+            string part = "<machine_part><model_list><dmt_file><path FILE=\"{0}\"/><rgb R=\"1\" G=\"2\" B=\"3\"/></dmt_file></model_list></machine_part>";
+            var doc = new XmlDocument();
+            doc.LoadXml("<machine xmlns=\"x-schema:PowermillMachineTool\">" + string.Format(part, "geometry/a.dmt") + string.Format(part, "b.dmt") + string.Format(part, "geometry/a.dmt") + "</machine>");
+
+            domKinematics kinematics = new domKinematicsReader().Read(doc, false);
+
+            Assert.Equal(new[] { "a.dmt", "b.dmt" }, kinematics.StaticElements.Select(a_element => a_element.FileName));
+            Assert.Equal(new[] { "a.dmt", "b.dmt" }, kinematics.GeometryElements.Select(a_element => a_element.FileName));
         }
 
         [Fact]

@@ -44,7 +44,10 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
         }
 
         public void Accept(IKinematicsVisitor a_visitor) {
-            (m_kinematics as domKinematics).Accept(a_visitor as IKinematicsWithAxesOrderVisitor);
+            if (a_visitor is IKinematicsWithAxesOrderVisitor)
+                (m_kinematics as domKinematics).Accept(a_visitor as IKinematicsWithAxesOrderVisitor);
+            else
+                m_kinematics.Accept(a_visitor);
         }
 
         public object GetGeometryElement(string a_sPath) {

@@ -60,7 +60,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
                 let path = GetDmtPath(file, a_sDirectory)
                 where File.Exists(path)
                 select new {
-                    path = path.Substring(a_sDirectory.Length + 1).Replace('\\', '/'),
+                    path = file.Replace('\\', '/'),
                     data = new uLazyWrapper<Stream>(() => File.OpenRead(path))
                 };
             

@@ -42,7 +42,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
                 throw new Veltelio.Postprocessor.Utilities.uExceptionLocalised("s97201001");
             domSurface[] userdSurfaces = new domSurface[nUsageFlags];
             for (int i = 0; i < nUsageFlags; i++) {
-                userdSurfaces[i] = LoadSurface(stream, bIsFloats, nByteOrderMarker);
+                userdSurfaces[i] = LoadSurface(stream, bIsFloats, m_chunkMarker);
             }
             return userdSurfaces;
         }

@@ -73,6 +73,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 		public virtual bool VisitKinematicsStart(IKinematicsRO a_obj)
 		{
 			Clean();
+			m_b_kinematicsAppropriateForStandardSolver = true;
 			return true;
 		}
 		protected bool CheckAxesOrder(IKinematicsRO a_obj)

@@ -90,11 +90,20 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
             {
                 a_node.SetAttribute("VALUE", FormatAttribute(a_axis.InitValue));
             }
+            else
+            {
+                a_node.RemoveAttribute("VALUE");
+            }
 
             if (!a_axis.IsUnlimited)
             {
                 a_node.SetAttribute("MIN", FormatAttribute(a_axis.MinValue));
                 a_node.SetAttribute("MAX", FormatAttribute(a_axis.MaxValue));
+            }
+            else
+            {
+                a_node.RemoveAttribute("MIN");
+                a_node.RemoveAttribute("MAX");
             }
 
             if (a_axis.Home != a_axis.InitValue || a_node.Attributes["HOME"] != null)
@@ -103,6 +112,10 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
             if (a_axis.Priority != domKinematics.DefaultPriority)
             {
                 a_node.SetAttribute("PRIORITY", Enum.GetName(typeof(eAxisPriority), a_axis.Priority));
+            }
+            else
+            {
+                a_node.RemoveAttribute("PRIORITY");
             }
         }
 
@@ -237,10 +250,9 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 		{
 			string sFileName = a_obj.FileName.Replace("PMPost:", string.Empty).Replace("/", "\\");
 			XmlElement path = Document.SelectSingleNode("pm:machine//pm:path[translate(@FILE, '/', '\\')=" + XPathLiteral(sFileName) + "]", m_nsmgr) as XmlElement;
+			sFileName = CorrectDmtName(a_obj.FileName.Replace("PMPost:", string.Empty));
 			if (path != null)
 			{
-				sFileName = CorrectDmtName(a_obj.FileName.Replace("PMPost:", string.Empty));
-
 				if (string.IsNullOrEmpty(m_directory))
 					path.SetAttribute("FILE", "geometry/" + sFileName);
 				else 

@@ -249,11 +249,14 @@ public class domKinematicsReader : IKinematicsReader {
       foreach (System.Xml.XmlNode node in list) {
          var path = node.SelectSingleNode("child::pm:path", m_nsmgr).Attributes["FILE"].Value.Replace('\\', '/');
          if (!m_loadedShapes.Contains(path)) {
-            m_staticElementList.Add(ReadGeometryElement(node, a_dataProvider));
+            var element = ReadGeometryElement(node, a_dataProvider);
+            if (element != null) {
+               m_staticElementList.Add(element);
+               m_geometryElements.Add(element);
+            }
          }
       }
 
-      m_geometryElements.AddRange(m_staticElementList);
       foreach (System.Xml.XmlNode childNode in a_node.ChildNodes) {
          ReadStaticElements(childNode, a_dataProvider);
       }
@@ -304,12 +307,12 @@ public class domKinematicsReader : IKinematicsReader {
       System.Xml.XmlNode colorNode = a_node.SelectSingleNode("child::pm:rgb",  m_nsmgr);
 
       var path = pathNode.Attributes["FILE"].Value.Replace('\\', '/');
-      if (m_loadedShapes.Contains(path)) {
-         return null;
-      }
-
       if (path.StartsWith("geometry/")) {
          path = path.Substring(9);
+      }
+
+      if (m_loadedShapes.Contains(path)) {
+         return null;
       }
 
       var element = new domGeometryElement(path, ParseColor(colorNode));

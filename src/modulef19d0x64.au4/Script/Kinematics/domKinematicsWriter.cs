@@ -43,6 +43,8 @@ public class domKinematicsWriter {
    public XmlDocument Write(domKinematics a_kinematics, string a_path) {
       if (!string.IsNullOrWhiteSpace(a_path)) {
          m_composer = new domKinematicsDataComposerSimple(a_path);
+      } else {
+         m_composer = new domKinematicsDataComposerNull();
       }
 
       m_kinematics = a_kinematics;

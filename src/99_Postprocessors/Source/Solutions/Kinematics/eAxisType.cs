@@ -19,7 +19,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
         /// NONE
         /// Description 'none'
         /// </summary>
-        [DescriptionLocalised("s71133304")]
+        [DescriptionLocalised("s71133312")]
         None = 0,
 
         /// <summary>
