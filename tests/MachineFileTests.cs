@@ -216,20 +216,20 @@ namespace Veltelio.Postprocessor.Dom.Kinematics.Tests
             stream.Position = 0;
 
             AssertSameSurfaces(element.Surfaces, new domSurfaceReader().Read(stream));
+            Assert.Equal(new[] { V(0, 0, -5), V(10, 20, 0) }, new[] { element.BoundingBox.Min, element.BoundingBox.Max });
 
             // the same triangle without normals, written with the opposite byte order
             var inverse = new MemoryStream();
             inverse.WriteByte(0);
-            foreach (byte[] value in new[] { BitConverter.GetBytes((ushort)1000) }
+            foreach (byte[] value in new[] { BitConverter.GetBytes(domSurfaceReader.ByteOrderMarker) }
                 .Concat(new uint[] { 1, 1, 0, 0, 0, 3, 1 }.Select(BitConverter.GetBytes))
                 .Concat(new float[] { 0, 0, 0, 10, 0, 0, 0, 20, -5 }.Select(BitConverter.GetBytes))
-                .Concat(new ushort[] { 0, 1, 2, 1000 }.Select(BitConverter.GetBytes)))
+                .Concat(new ushort[] { 0, 1, 2, domSurfaceReader.ByteOrderMarker }.Select(BitConverter.GetBytes)))
             {
                 inverse.Write(value.Reverse().ToArray());
             }
             inverse.Position = 0;
             AssertSameSurfaces(Triangle("part.dmt", false).Surfaces, new domSurfaceReader().Read(inverse));
-            Assert.Equal(new[] { V(0, 0, -5), V(10, 20, 0) }, new[] { element.BoundingBox.Min, element.BoundingBox.Max });
         }
     }
 }

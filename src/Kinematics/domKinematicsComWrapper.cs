@@ -44,8 +44,8 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
         }
 
         public void Accept(IKinematicsVisitor a_visitor) {
-            if (a_visitor is IKinematicsWithAxesOrderVisitor)
-                (m_kinematics as domKinematics).Accept(a_visitor as IKinematicsWithAxesOrderVisitor);
+            if (a_visitor is IKinematicsWithAxesOrderVisitor ordered)
+                (m_kinematics as domKinematics).Accept(ordered);
             else
                 m_kinematics.Accept(a_visitor);
         }
