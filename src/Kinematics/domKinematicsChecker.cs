@@ -78,14 +78,14 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 		}
 		protected bool CheckAxesOrder(IKinematicsRO a_obj)
 		{
-			domKinematics macOfz = a_obj as domKinematics;
+			domKinematics kinematics = a_obj as domKinematics;
 
-			if (macOfz == null)
+			if (kinematics == null)
 				return true;
 
 			bool isFoundLinearAxesAfterRotaryAxes = false;
 			int linearAxisNum = 0;
-			foreach (IAxis axis in macOfz.AxisChain)
+			foreach (IAxis axis in kinematics.AxisChain)
 			{
 				if (axis.Type == eAxisType.Linear)
 				{

@@ -24,7 +24,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
                 return null;
             }
             bool bIsFloats = true;
-            uint nUsageFlags = 0;
+            uint nSurfaces = 0;
             UInt16 nByteOrderMarker;
             StreamNative stream = new StreamNative(a_stream);
             m_source = a_stream;
@@ -33,18 +33,18 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             if (nByteOrderMarker != m_chunkMarker)
                 stream = new StreamInverse(a_stream);
             bIsFloats = (1 == LoadUInt32(stream));
-            nUsageFlags = LoadUInt32(stream);
+            nSurfaces = LoadUInt32(stream);
             
             LoadUInt32(stream); //nOffset
             LoadUInt32(stream); // binary size
             // every surface holds at least three 32-bit counts and a 16-bit marker
-            if (nUsageFlags > RemainingBytes() / 14)
+            if (nSurfaces > RemainingBytes() / 14)
                 throw new Veltelio.Postprocessor.Utilities.uExceptionLocalised("s97201001");
-            domSurface[] userdSurfaces = new domSurface[nUsageFlags];
-            for (int i = 0; i < nUsageFlags; i++) {
-                userdSurfaces[i] = LoadSurface(stream, bIsFloats, m_chunkMarker);
+            domSurface[] surfaces = new domSurface[nSurfaces];
+            for (int i = 0; i < nSurfaces; i++) {
+                surfaces[i] = LoadSurface(stream, bIsFloats, m_chunkMarker);
             }
-            return userdSurfaces;
+            return surfaces;
         }
 
         private long RemainingBytes() {
