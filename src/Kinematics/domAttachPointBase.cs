@@ -3,7 +3,7 @@ using Veltelio.Postprocessor.Dom.Fundamental;
 namespace Veltelio.Postprocessor.Dom.Kinematics {
     
     public abstract class domAttachPointBase : domElement<domKinematicChainBase, IKinematicsVisitor>, IAttachPointRO {
-        public Veltelio.Postprocessor.Dom.Fundamental.Point3D Origin {
+        public Point3D Origin {
             get {
                 return m_origin;
             }

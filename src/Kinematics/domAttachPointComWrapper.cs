@@ -5,7 +5,7 @@ using Veltelio.Postprocessor.Utilities;
 namespace Veltelio.Postprocessor.Dom.Kinematics {
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    [ComDefaultInterface(typeof(Veltelio.Postprocessor.Dom.Kinematics.IAttachPointRO))]
+    [ComDefaultInterface(typeof(IAttachPointRO))]
     [Guid("7462D2F1-A6C6-4b99-9FD1-E7FCA3FCFE64")]
     public class domAttachPointComWrapper : IAttachPointRO {
         IAttachPointRO m_attachPoint;
@@ -16,7 +16,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
 
         #region IAttachPointRO Members
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Origin {
+        public IPoint3D Origin {
             get {
                 return new domPoint3DComWrapper(m_attachPoint.Origin);
             }

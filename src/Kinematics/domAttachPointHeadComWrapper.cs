@@ -5,7 +5,7 @@ using Veltelio.Postprocessor.Utilities;
 namespace Veltelio.Postprocessor.Dom.Kinematics {
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    [ComDefaultInterface(typeof(Veltelio.Postprocessor.Dom.Kinematics.IAttachPointHeadRO))]
+    [ComDefaultInterface(typeof(IAttachPointHeadRO))]
     [Guid("23D91E03-2E00-4001-A3CC-5775A69C08E9")]
     public class domAttachPointHeadComWrapper : IAttachPointHeadRO {
         IAttachPointHeadRO m_attachPointHead;
@@ -16,19 +16,19 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
 
         #region IAttachPointHeadRO Members
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Direction {
+        public IPoint3D Direction {
             get {
                 return new domPoint3DComWrapper(m_attachPointHead.Direction);
             }
         }
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Origin {
+        public IPoint3D Origin {
             get {
                 return new domPoint3DComWrapper(m_attachPointHead.Origin);
             }
         }
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Orientation {
+        public IPoint3D Orientation {
             get {
                 return new domPoint3DComWrapper(m_attachPointHead.Orientation);
             }

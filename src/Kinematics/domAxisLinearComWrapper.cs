@@ -5,7 +5,7 @@ using Veltelio.Postprocessor.Utilities;
 namespace Veltelio.Postprocessor.Dom.Kinematics {
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    [ComDefaultInterface(typeof(Veltelio.Postprocessor.Dom.Kinematics.IAxisRO))]
+    [ComDefaultInterface(typeof(IAxisRO))]
     [Guid("6E99829D-D2B4-41bf-9DE3-159665F0A25F")]
     public class domAxisLinearComWrapper : IAxisRO {
         IAxisRO m_axis;
@@ -16,7 +16,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
 
         #region IAxisRO Members
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Direction {
+        public IPoint3D Direction {
             get {
                 return new domPoint3DComWrapper(m_axis.Direction); 
             }

@@ -16,13 +16,13 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
 
         #region IAxisRotaryRO Members
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Origin {
+        public IPoint3D Origin {
             get {
                 return new domPoint3DComWrapper(m_axis.Origin);
             }
         }
 
-        public Veltelio.Postprocessor.Dom.Fundamental.IPoint3D Direction {
+        public IPoint3D Direction {
             get {
                 return new domPoint3DComWrapper(m_axis.Direction);
             }

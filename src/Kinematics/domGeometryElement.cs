@@ -41,7 +41,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 		{
 			domGeometryElement element = base.Clone<domGeometryElement>();
 
-			element.FileName = FileName.ToString();
+			element.FileName = FileName;
 			element.Color = Color;
 			if (Surfaces != null)
 			{
@@ -198,8 +198,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
 
 		private void WriteInt(uint a_value, Stream a_stream)
 		{
-			uint n = a_value;
-			a_stream.Write(BitConverter.GetBytes(n), 0, 4);
+			a_stream.Write(BitConverter.GetBytes(a_value), 0, 4);
 		}
 
 		private void WriteShort(uint a_value, Stream a_stream)

@@ -474,7 +474,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
             MemoryStream stream = new MemoryStream();
             if (geometry != null)
             {
-                (geometry).Save(stream);
+                geometry.Save(stream);
             }
             else
             {
@@ -508,7 +508,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics
         public bool IsAppropriateForStandardSolver()
         {
             var visitor = new domKinematicsChecker();
-            this.Accept((IKinematicsWithAxesOrderVisitor)visitor);
+            this.Accept(visitor);
 
             return visitor.isKinematicsAppropriateForStandardSolver;
         }

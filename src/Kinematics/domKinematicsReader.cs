@@ -136,8 +136,7 @@ public class domKinematicsReader : IKinematicsReader {
    }
 
 
-   private double ParseFloat(string a_value) //in case different cultures use different delimiter.
-{
+   private double ParseFloat(string a_value) { //in case different cultures use different delimiter.
       return Convert.ToDouble(a_value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
    }
 
@@ -320,7 +319,7 @@ public class domKinematicsReader : IKinematicsReader {
          using (var unzippedStream = a_dataProvider.DmtEntries[path].Value) {
             try {
                //surface data will be loaded to DOM corresponding to DMT xml contents
-               element.Surfaces = (new domSurfaceReader()).Read(unzippedStream);
+               element.Surfaces = new domSurfaceReader().Read(unzippedStream);
             } catch (uExceptionLocalised ex) {
                throw new uException(ex.Message, path);
             }
@@ -375,8 +374,8 @@ public class domKinematicsReader : IKinematicsReader {
       }
 
       a_axis.IsUnlimited = !hasMin && !hasMax;
-      if (!hasMax && hasMin || !hasMin && hasMax) //if only one bound entered -> add the Infinite value for the other bound
-{//min not entered
+      if (!hasMax && hasMin || !hasMin && hasMax) { //if only one bound entered -> add the Infinite value for the other bound
+         //min not entered
          if (!hasMin) {
             a_axis.MinValue = domKinematics.OldDefaultMinValue;
          }

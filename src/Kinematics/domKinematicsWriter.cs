@@ -37,7 +37,7 @@ public class domKinematicsWriter {
    }
 
    private IMTDBuilder CreateMTDBuilder(string a_directory, bool a_is_external) {
-      return a_is_external ? new domMTDBuilderExternal(a_directory, m_composer) : new domMTDBuilderInternal(a_directory, m_composer) as IMTDBuilder;
+      return a_is_external ? new domMTDBuilderExternal(a_directory, m_composer) : new domMTDBuilderInternal(a_directory, m_composer);
    }
 
    public XmlDocument Write(domKinematics a_kinematics, string a_path) {

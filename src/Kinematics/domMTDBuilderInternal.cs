@@ -7,7 +7,7 @@ using System;
 
 namespace Veltelio.Postprocessor.Dom.Kinematics {
     public class domMTDBuilderInternal : domMTDBuilderBase {
-        private System.Xml.XmlElement m_lastParentNode = null;
+        private XmlElement m_lastParentNode = null;
 
         private domMTDBuilderInternal() :
             base() {
@@ -15,37 +15,37 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
         public domMTDBuilderInternal(string a_directory, IKinematicsDataComposer a_composer) :
             base(a_directory, a_composer) {
         }
-        public override bool VisitKinematicsStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsRO a_obj) {
-            Document = new System.Xml.XmlDocument();
+        public override bool VisitKinematicsStart(IKinematicsRO a_obj) {
+            Document = new XmlDocument();
             Document.LoadXml(Resources.EmptyMTD);
             m_lastParentNode = Document.DocumentElement;
             m_dmtNames.Clear();
             return true;
         }
-        public override void VisitKinematicsEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsRO a_obj) {
+        public override void VisitKinematicsEnd(IKinematicsRO a_obj) {
             m_dmtNames.Clear();
         }
-        public override bool VisitStaticElementListStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
+        public override bool VisitStaticElementListStart(IKinematicsElementArrayListRO a_obj) {
             if (a_obj.Count == 0) {
                 return false;
             }
             m_lastParentNode = (XmlElement)m_lastParentNode.AppendChild(CreateNode("machine_part"));
             return VisitGeometryElementListStart(a_obj);
         }
-        public override bool VisitGeometryElementListStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
+        public override bool VisitGeometryElementListStart(IKinematicsElementArrayListRO a_obj) {
             if (a_obj.Count == 0) {
                 return false;
             }
             m_lastParentNode = (XmlElement)m_lastParentNode.AppendChild(CreateNode("model_list"));
             return true;
         }
-        public override void VisitStaticElementListEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
-            m_lastParentNode = ((System.Xml.XmlNode)m_lastParentNode.ParentNode.ParentNode) as XmlElement;
+        public override void VisitStaticElementListEnd(IKinematicsElementArrayListRO a_obj) {
+            m_lastParentNode = m_lastParentNode.ParentNode.ParentNode as XmlElement;
         }
-        public override void VisitGeometryElementListEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
-            m_lastParentNode = ((System.Xml.XmlNode)m_lastParentNode.ParentNode) as XmlElement;
+        public override void VisitGeometryElementListEnd(IKinematicsElementArrayListRO a_obj) {
+            m_lastParentNode = m_lastParentNode.ParentNode as XmlElement;
         }
-        public override void VisitGeometryElement(Veltelio.Postprocessor.Dom.Kinematics.IGeometryElementRO a_obj) {
+        public override void VisitGeometryElement(IGeometryElementRO a_obj) {
             string sFileNameUpdated = CorrectDmtName(a_obj.FileName.Replace("PMPost:", string.Empty));
             XmlElement triangleFile = CreateNode("triangle_file");
             m_lastParentNode.AppendChild(triangleFile);
@@ -74,10 +74,10 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
                 }
             }
         }
-        public override bool VisitAxisListStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicsElementArrayListRO a_obj) {
+        public override bool VisitAxisListStart(IKinematicsElementArrayListRO a_obj) {
             return true;
         }
-        public override bool VisitAxisRotaryStart(Veltelio.Postprocessor.Dom.Kinematics.IAxisRotaryRO a_obj) {
+        public override bool VisitAxisRotaryStart(IAxisRotaryRO a_obj) {
             XmlElement machinePart = CreateNode("machine_part");
             m_lastParentNode.AppendChild(machinePart);
             m_lastParentNode = machinePart;
@@ -99,7 +99,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             m_lastParentNode = m_lastParentNode.ParentNode as XmlElement;
             return true;
         }
-        public override bool VisitAxisLinearStart(Veltelio.Postprocessor.Dom.Kinematics.IAxisRO a_obj) {
+        public override bool VisitAxisLinearStart(IAxisRO a_obj) {
             XmlElement machinePart = CreateNode("machine_part");
             m_lastParentNode.AppendChild(machinePart);
             m_lastParentNode = machinePart;
@@ -120,25 +120,25 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             m_lastParentNode = m_lastParentNode.ParentNode as XmlElement;
             return true;
         }
-        public override bool VisitKinematicChainHeadStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicChainHeadRO a_obj) {
+        public override bool VisitKinematicChainHeadStart(IKinematicChainHeadRO a_obj) {
             return true;
         }
-        public override void VisitKinematicChainHeadEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicChainHeadRO a_obj) {
+        public override void VisitKinematicChainHeadEnd(IKinematicChainHeadRO a_obj) {
             XmlElement machinePart = CreateNode("machine_part");
             machinePart.SetAttribute("NAME", "head");
             m_lastParentNode.AppendChild(machinePart);
             m_lastParentNode = Document.DocumentElement;
         }
-        public override bool VisitKinematicChainTableStart(Veltelio.Postprocessor.Dom.Kinematics.IKinematicChainTableRO a_obj) {
+        public override bool VisitKinematicChainTableStart(IKinematicChainTableRO a_obj) {
             return true;
         }
-        public override void VisitKinematicChainTableEnd(Veltelio.Postprocessor.Dom.Kinematics.IKinematicChainTableRO a_obj) {
+        public override void VisitKinematicChainTableEnd(IKinematicChainTableRO a_obj) {
             XmlElement machinePart = CreateNode("machine_part");
             machinePart.SetAttribute("NAME", "table");
             m_lastParentNode.AppendChild(machinePart);
             m_lastParentNode = Document.DocumentElement;
         }
-        public override void VisitAttachPointHead(Veltelio.Postprocessor.Dom.Kinematics.IAttachPointHeadRO a_obj) {
+        public override void VisitAttachPointHead(IAttachPointHeadRO a_obj) {
             XmlElement headAttachPoint = CreateNode("head_attach_point");
             headAttachPoint.SetAttribute("PART", "head");
             SetPointAttributes(headAttachPoint, a_obj.Origin);
@@ -146,7 +146,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
             SetOrientationAttributes(headAttachPoint, a_obj.Orientation);
             Document.DocumentElement.InsertAfter(headAttachPoint, Document.DocumentElement.FirstChild);
         }
-        public override void VisitAttachPointTable(Veltelio.Postprocessor.Dom.Kinematics.IAttachPointRO a_obj) {
+        public override void VisitAttachPointTable(IAttachPointRO a_obj) {
             XmlElement tableAttachPoint = CreateNode("table_attach_point");
             tableAttachPoint.SetAttribute("PART", "table");
             SetPointAttributes(tableAttachPoint, a_obj.Origin);

@@ -6,11 +6,11 @@ using Veltelio.Postprocessor.Utilities;
 namespace Veltelio.Postprocessor.Dom.Kinematics {
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    [ComDefaultInterface(typeof(Veltelio.Postprocessor.Dom.Fundamental.IPoint3D))]
+    [ComDefaultInterface(typeof(IPoint3D))]
     [Guid("0665F213-A692-42ec-9773-A68BCF688448")]
-    public class domPoint3DComWrapper : Veltelio.Postprocessor.Dom.Fundamental.IPoint3D {
+    public class domPoint3DComWrapper : IPoint3D {
         IPoint3D m_point;
-        public domPoint3DComWrapper(Veltelio.Postprocessor.Dom.Fundamental.IPoint3D a_point) {
+        public domPoint3DComWrapper(IPoint3D a_point) {
             m_point = a_point;
         }
 

@@ -10,7 +10,7 @@ namespace Veltelio.Postprocessor.Dom.Kinematics {
         const UInt16 m_chunkMarker = 1000;
         private Stream m_source;
         public static UInt16 ByteOrderMarker {
-            get { return 1000; }
+            get { return m_chunkMarker; }
         }
 
         public domSurface[] Read(string a_path) {
